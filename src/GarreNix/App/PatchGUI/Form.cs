@@ -94,7 +94,7 @@ namespace GarreNix.App.PatchGUI
             {
                 using var stream = cd.OpenFile("UMD_DATA.BIN", FileMode.Open);
                 using var reader = new StreamReader(stream, Encoding.UTF8);
-                string[]? umd_data = reader.ReadLine()?.Split("|");
+                string[]? umd_data = reader.ReadLine()?.Split('|');
                 return umd_data?.FirstOrDefault();
             }
 

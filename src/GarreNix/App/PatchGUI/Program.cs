@@ -1,0 +1,12 @@
+namespace GarreNix.App.PatchGUI
+{
+    internal static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.Run(new Form());
+        }
+    }
+}
