@@ -276,6 +276,7 @@ namespace GarreNix.App.PatchGUI.Tests
         {
             string iso = PspIso("so1.iso", "ULES-01154");
             PatchBesideProgram("patchSO1_FR1.0.2.xdelta", iso);
+            PatchBesideProgram("patchSO3_disc1_FR1.0.0.xdelta", Ps2Iso("so3.iso", "SLES_820.28"));
             using Form form = Open();
             Label error = Find<Label>(form, "lblError");
 
@@ -287,6 +288,12 @@ namespace GarreNix.App.PatchGUI.Tests
             Find<Button>(form, "btnPatch").PerformClick();
             Pump(() => messages.Count == 1 && Find<Button>(form, "btnPatch").Enabled);
             Assert.StartsWith("Erreur : Le fichier source ne semble pas correspondre à l'ISO d'origine.", error.Text);
+
+            Find<RadioButton>(form, "rbSO3_1").PerformClick();
+            Choose(form, Ps2Iso("other3.iso", "SLES_820.28", seed: 2), Path.Combine(dir, "out3.iso"));
+            Find<Button>(form, "btnPatch").PerformClick();
+            Pump(() => messages.Count == 2 && Find<Button>(form, "btnPatch").Enabled);
+            Assert.Equal("Erreur : Erreur inconnue.", error.Text);
         }
     }
 }
