@@ -237,28 +237,16 @@ namespace GarreNix.App.PatchGUI.Tests
             Assert.True(Find<Button>(form, "btnPatch").Enabled);
         }
 
-        [Fact]
-        public void PatchingPspImage_WritesPatchTarget()
+        /// <summary>
+        /// PSP games go through the xdelta decoder, PS2 discs through XDelta3.ApplyPatch.
+        /// </summary>
+        [Theory]
+        [InlineData("patchSO1_FR1.0.2.xdelta", "UMD_DATA.BIN", "ULES-01154|0000000000000001|0001|G")]
+        [InlineData("patchSO3_disc1_FR1.0.0.xdelta", "SLES_820.28", "BOOT")]
+        public void Patching_WritesPatchTarget(string patchName, string rootFile, string rootFileText)
         {
-            string iso = PspIso("so1.iso", "ULES-01154");
-            string expected = PatchBesideProgram("patchSO1_FR1.0.2.xdelta", iso);
-            using Form form = Open();
-            string output = Path.Combine(dir, "out.iso");
-            Choose(form, iso, output);
-
-            Find<Button>(form, "btnPatch").PerformClick();
-            Pump(() => messages.Count == 1 && Find<Button>(form, "btnPatch").Enabled);
-
-            Assert.Equal("Opération terminée.", messages[0]);
-            Assert.Equal(100, Find<ProgressBar>(form, "progressBar").Value);
-            Assert.Equal(File.ReadAllBytes(expected), File.ReadAllBytes(output));
-        }
-
-        [Fact]
-        public void PatchingPs2Disc_WritesPatchTarget()
-        {
-            string iso = Ps2Iso("so3.iso", "SLES_820.28");
-            string expected = PatchBesideProgram("patchSO3_disc1_FR1.0.0.xdelta", iso);
+            string iso = Iso("original.iso", rootFile, rootFileText, 1);
+            string expected = PatchBesideProgram(patchName, iso);
             using Form form = Open();
             string output = Path.Combine(dir, "out.iso");
             Choose(form, iso, output);
