@@ -13,7 +13,6 @@ namespace PleOps.XdeltaSharp.Decoder
         private readonly Stream source;
         private readonly Stream patch;
         private readonly Stream target;
-        private string? sourceCopy;
 
         public Decoder(Stream source, Stream patch, Stream target)
         {
@@ -29,21 +28,8 @@ namespace PleOps.XdeltaSharp.Decoder
 
         public void Run()
         {
-            // xdelta3 reads the source by its path; a stream that is not a file is copied first.
-            string sourcePath;
-            if (source is FileStream file)
-            {
-                sourcePath = file.Name;
-            }
-            else
-            {
-                sourceCopy = Path.GetTempFileName();
-                using (FileStream copy = File.Create(sourceCopy))
-                {
-                    source.CopyTo(copy);
-                }
-                sourcePath = sourceCopy;
-            }
+            // xdelta3 reads the source by its path: PatchGUI hands a FileStream.
+            string sourcePath = ((FileStream)source).Name;
 
             var startInfo = new ProcessStartInfo("xdelta3")
             {
@@ -90,11 +76,6 @@ namespace PleOps.XdeltaSharp.Decoder
 
         public void Dispose()
         {
-            if (sourceCopy != null)
-            {
-                File.Delete(sourceCopy);
-                sourceCopy = null;
-            }
         }
     }
 }
