@@ -22,7 +22,7 @@ public static class XDelta3
     /// <param name="sourcePath">Chemin vers le fichier source original</param>
     /// <param name="patchPath">Chemin vers le fichier patch .vcdiff</param>
     /// <param name="outputPath">Chemin où enregistrer le fichier résultant</param>
-    /// <returns>0 en cas de succès, sinon un code d'erreur (-17712=XD3_INVALID_INPUT, -17706=XD3_INVALID)</returns>
+    /// <returns>0 en cas de succès, sinon un code d'erreur (-17712=XD3_INVALID_INPUT, -17711=XD3_INVALID)</returns>
     public static int ApplyPatch(string sourcePath, string patchPath, string outputPath)
     {
         // Vérifier que les fichiers existent
@@ -125,7 +125,7 @@ public static class XDelta3
             // file that is not the expected one.
             case -17712: // XD3_INVALID_INPUT
                 return "Entrée invalide (XD3_INVALID_INPUT) - Le fichier source ne correspond pas au fichier attendu";
-            case -17706: // XD3_INVALID
+            case -17711: // XD3_INVALID
                 return "Erreur de validation de somme de contrôle";
             default:
                 return $"Erreur xdelta3 inconnue: {errorCode}";

@@ -33,6 +33,7 @@ namespace GarreNix.App.PatchGUI.Tests
         {
             foreach (string file in Directory.GetFiles(BaseDir, "patchSO*.xdelta"))
             {
+                Chattr("-i", file);
                 File.Delete(file);
             }
         }
@@ -76,6 +77,11 @@ namespace GarreNix.App.PatchGUI.Tests
             process.WaitForExit();
             Assert.Equal(0, process.ExitCode);
             return target;
+        }
+
+        private static void Chattr(string flag, string path)
+        {
+            Process.Start(new ProcessStartInfo("chattr", $"{flag} \"{path}\"") { UseShellExecute = false }).WaitForExit();
         }
 
         private Form Open()
@@ -209,10 +215,9 @@ namespace GarreNix.App.PatchGUI.Tests
             string iso = PspIso("so1.iso", "ULES-01154");
             PatchBesideProgram("patchSO1_FR1.0.2.xdelta", iso);
             using Form form = Open();
-            Find<TextBox>(form, "txtboxOriginalISO").Text = iso;
             string target = Path.Combine(dir, "so1_fr.iso");
             string? suggested = null;
-            // The user keeps the suggested name, types the folder before it and saves.
+            // The user reads the suggested name, types the full path of the target and saves.
             var user = new System.Windows.Forms.Timer { Interval = 200 };
             user.Tick += (s, e) =>
             {
@@ -222,13 +227,18 @@ namespace GarreNix.App.PatchGUI.Tests
                 var all = new List<Control>();
                 void Walk(Control c) { foreach (Control child in c.Controls) { all.Add(child); Walk(child); } }
                 Walk(dialog);
-                ComboBox name = all.OfType<ComboBox>().First(c => c.Text.EndsWith(".iso"));
+                ComboBox name = all.OfType<ComboBox>().First(c => c.Text == "" || c.Text.EndsWith(".iso"));
                 suggested = name.Text;
-                name.Text = Path.Combine(dir, suggested);
+                name.Text = target;
                 all.OfType<Button>().First(b => b.Text.Contains("Save")).PerformClick();
             };
+            // With no source chosen yet, there is nothing to patch.
             user.Start();
+            Find<Button>(form, "btnSavePatchedISO").PerformClick();
+            Assert.False(Find<Button>(form, "btnPatch").Enabled);
 
+            Find<TextBox>(form, "txtboxOriginalISO").Text = iso;
+            user.Start();
             Find<Button>(form, "btnSavePatchedISO").PerformClick();
             user.Dispose();
 
@@ -247,6 +257,8 @@ namespace GarreNix.App.PatchGUI.Tests
         {
             string iso = Iso("original.iso", rootFile, rootFileText, 1);
             string expected = PatchBesideProgram(patchName, iso);
+            // The patch file cannot be written to, as when installed read-only.
+            Chattr("+i", Path.Combine(BaseDir, patchName));
             using Form form = Open();
             string output = Path.Combine(dir, "out.iso");
             Choose(form, iso, output);

@@ -400,11 +400,15 @@ namespace GarreNix.App.PatchGUI
             }
             version = Convert.ToString(patch.Version, CultureInfo.GetCultureInfo("en-US"));
             // Undoes the dot folding done when loading: 1.02 prints as "1.02" and shows as "1.0" +
-            // "." + "2" = "1.0.2". Fewer than three characters would make Substring throw.
-            version = version.Substring(0, 3) + "." + version.Substring(3);
+            // "." + "2" = "1.0.2". Shorter versions, such as a whole number, are shown as they are.
+            if (version.Length > 3)
+            {
+                version = version.Substring(0, 3) + "." + version.Substring(3);
+            }
             lblTitle.Text = $"Patch FR - Star Ocean {gameTitle}";
             lblVersion.Text = $"Version {version}";
-            
+            // The chosen source is checked again against the newly selected game.
+            ChangePath(txtboxOriginalISO.Text);
         }
         /// <summary>
         /// Patches are loaded before the error label is cleared. That clear wipes the designer's
@@ -449,8 +453,8 @@ namespace GarreNix.App.PatchGUI
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
                 txtBoxPatchedISO.Text = saveFileDialog.FileName;
-                // The patch button is enabled only if the source check left no error.
-                if (string.IsNullOrEmpty(lblError.Text))
+                // The patch button is enabled only if a source is chosen and its check left no error.
+                if (string.IsNullOrEmpty(lblError.Text) && !string.IsNullOrEmpty(txtboxOriginalISO.Text))
                 {
                     btnPatch.Enabled = true;
                 }
@@ -477,10 +481,10 @@ namespace GarreNix.App.PatchGUI
             }
 
             var destRoot = Path.GetPathRoot(targetIso);
-            if (destRoot != null)
+            if (destRoot != null && !destRoot.StartsWith(@"\\"))
             {
                 // Uses the source size as the estimate of the output size. The check is skipped
-                // when the target path has no root.
+                // when the target path has no root or is on a network share, which DriveInfo refuses.
                 long sourceSize = new FileInfo(sourceIso).Length;      
                 var drive = new DriveInfo(destRoot);
                 if (drive.AvailableFreeSpace < sourceSize)
@@ -513,7 +517,8 @@ namespace GarreNix.App.PatchGUI
                         // XDelta3.ApplyPatch reports no progress, so the target file size is
                         // polled every 1000 ms against the source size. For example, 700 MB
                         // written of a 1400 MB source shows 50. The value is capped at 99 until
-                        // completion sets 100. An empty source makes the division throw, and the
+                        // completion sets 100, and never goes down, so a tick still running then
+                        // cannot undo the 100. An empty source makes the division throw, and the
                         // empty catch swallows it.
                         System.Threading.Timer progressTimer = new System.Threading.Timer(state =>
                         {
@@ -526,7 +531,7 @@ namespace GarreNix.App.PatchGUI
                                     progressPercentage = Math.Min(progressPercentage, 99); 
                                     // The timer fires on a thread-pool thread, so the progress bar
                                     // is updated through Invoke.
-                                    this.Invoke(() => progressBar.Value = progressPercentage);
+                                    this.Invoke(() => progressBar.Value = Math.Max(progressBar.Value, progressPercentage));
                                 }
                             }
                             catch
@@ -573,7 +578,7 @@ namespace GarreNix.App.PatchGUI
                         // The local name patch hides the field, so the patch file path is read
                         // through this.patch.
                         using (FileStream source = File.OpenRead(sourceIso))
-                        using (FileStream patch = new FileStream(this.patch.Path, FileMode.Open))
+                        using (FileStream patch = new FileStream(this.patch.Path, FileMode.Open, FileAccess.Read))
                         using (FileStream target = new FileStream(targetIso, FileMode.Create))
                         using (var decoder = new PleOps.XdeltaSharp.Decoder.Decoder(source, patch, target))
                         {
