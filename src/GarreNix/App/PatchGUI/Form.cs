@@ -110,22 +110,7 @@ namespace GarreNix.App.PatchGUI
                 return null;
             }
             
-            var gameIdWithVersion = gameFile.Split(';')[0];
-            if (gameIdWithVersion == null)
-            {
-                return null;
-            }
-            var gameIdDashed = gameIdWithVersion.Replace("_", "-");
-            if (gameIdDashed == null)
-            {
-                return null;
-            }
-            var gameIdWithoutSlash = gameIdDashed.Replace("\\", "");
-            if (gameIdWithoutSlash == null)
-            {
-                return null;
-            }
-            return gameIdWithoutSlash.Replace(".", "");
+            return gameFile.Split(';')[0].Replace("_", "-").Replace("\\", "").Replace(".", "");
         }
 
         /// <summary>
