@@ -270,30 +270,30 @@ namespace GarreNix.App.PatchGUI
                         // the game key, so "patchSO3_disc1..." yields "so3_disc1". Shorter names
                         // get no suffix, so for them only characters 5 to 7 form the key ("SO1"
                         // becomes "so1"). Any other key is skipped.
-                        var regionDblNumber = filename.Length > 16 ? filename.Substring(8, 6).ToLower()  : string.Empty;
-                        var gameid = filename.Substring(5, 3).ToLower() + regionDblNumber;
-                        if (gameid != "so1" && gameid != "so2" && gameid != "so3_disc1" && gameid != "so3_disc2") continue;
+                        var discSuffix = filename.Length > 16 ? filename.Substring(8, 6).ToLower()  : string.Empty;
+                        var game = filename.Substring(5, 3).ToLower() + discSuffix;
+                        if (game != "so1" && game != "so2" && game != "so3_disc1" && game != "so3_disc2") continue;
                         // The version text starts after three more skipped characters: index 11
                         // without a suffix, or 17 with a six-character suffix.
-                        var postgameid = filename.Substring(11 + regionDblNumber.Length);
+                        var versionText = filename.Substring(11 + discSuffix.Length);
                         // Keeps the first dot and drops later ones, so "1.0.2" becomes "1.02" and
                         // parses as the decimal 1.02. A name without a dot parses as a whole
                         // number.
-                        var versionPart = postgameid.Contains(".")
-                            ? postgameid.Substring(0, postgameid.IndexOf('.') + 1) + postgameid.Substring(postgameid.IndexOf('.') + 1).Replace(".", "")
-                            : postgameid;
+                        var versionPart = versionText.Contains(".")
+                            ? versionText.Substring(0, versionText.IndexOf('.') + 1) + versionText.Substring(versionText.IndexOf('.') + 1).Replace(".", "")
+                            : versionText;
                         Decimal version = Convert.ToDecimal(versionPart, new CultureInfo("en-US"));
-                        var existingPatch = patchList.FirstOrDefault(p => p.Game == gameid);
+                        var existingPatch = patchList.FirstOrDefault(p => p.Game == game);
                         // Only one patch per game is kept. A strictly higher version replaces it,
                         // and an equal version keeps the file found first.
                         if (existingPatch != null && existingPatch.Version < version)
                         {
                             patchList.Remove(existingPatch);
-                            patchList.Add(new Patch { Game = gameid, Version = version, Path = file });
+                            patchList.Add(new Patch { Game = game, Version = version, Path = file });
                         }
                         else if (existingPatch == null)
                         {
-                            patchList.Add(new Patch { Game = gameid, Version = version, Path = file });
+                            patchList.Add(new Patch { Game = game, Version = version, Path = file });
                         }
                     }
                     catch (Exception)
